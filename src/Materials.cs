@@ -585,7 +585,7 @@ namespace ValEx
                                     // This targets the entry for the set currently being built,
                                     // which is always the last one added, because the parts of a
                                     // set are handled right after its header entry.
-                                    GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length - 1, " - " + 
+                                    GearPartsEnabled[GearPartsEnabled.Count - 1] = GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length, " - " + 
                                         GearParts2[i2] + GearParts1[i1] + ModPrefix);
 
                                 }
@@ -744,7 +744,7 @@ namespace ValEx
                                         GearPart.WithoutConfigs(GearParts1[i1], GearParts2[i2], GearParts3[i2], ModPrefix, NumberSort, true);
                                     }
 
-                                    GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length - 1, " - " +
+                                    GearPartsEnabled[GearPartsEnabled.Count - 1] = GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length, " - " +
                                         GearParts2[i2] + GearParts1[i1] + ModPrefix);
 
 
