@@ -283,22 +283,22 @@ namespace ValEx
 
                     //------------------------------ Parts for Armour ------------------------------
 
-                    List<string> GearParts1 = new List<string> { "Wood", "FineWood", "CoreWood", "Stone", "Flint",
+                    List<string> GearMaterials = new List<string> { "Wood", "FineWood", "CoreWood", "Stone", "Flint",
                         "Bone", "Primal", "Bronze", "Abyssal", "Iron", "Ancient", "Silver", "Fang", "Blackmetal",  "Needle", "Titanium", "Steel", "Fromyr", "Flamyr" };
 
                     // The part order here must match the i2 branches below, which set the amounts
                     // by position (0 is Nails, 10 is LongBlade).
-                    List<string> GearParts2 = new List<string> { "Nails", "Screws", "SmallPlate", "Plate", "LargePlate", "ShortRod",
+                    List<string> GearPartNames = new List<string> { "Nails", "Screws", "SmallPlate", "Plate", "LargePlate", "ShortRod",
                         "Rod", "LongRod", "ShortBlade", "Blade", "LongBlade" };
 
                     // This list is read with the part index i2, not the material index. It must
-                    // keep the same length and order as GearParts2 (11 entries), or a part gets
-                    // the wrong third item or the index goes out of range.
-                    List<string> GearParts3 = new List<string> { "BronzeNails", "BronzeNails", "DeerHide", "WolfPelt", "TrollHide",
+                    // keep the same length and order as GearPartNames (11 entries), or a part
+                    // is cloned from the wrong item or the index goes out of range.
+                    List<string> GearPartCloneFrom = new List<string> { "BronzeNails", "BronzeNails", "DeerHide", "WolfPelt", "TrollHide",
                         "Wood", "FineWood", "RoundLog", "Needle", "Needle", "Needle" };
 
                     // All Parts
-                    for (int i1 = 0; i1 < GearParts1.Count; i1++)
+                    for (int i1 = 0; i1 < GearMaterials.Count; i1++)
                     {
                         string NumberSort;
                         // Padding to two digits keeps the config sections in list order when they
@@ -316,29 +316,29 @@ namespace ValEx
                         // One property is reused for every set and overwritten on each pass, so
                         // its value must be read right away. The section name carries the number
                         // prefix, for example "03_CoreWood".
-                        Materials.ContentEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1], "Generate Part Set", true, "", true, false, "Parts");
+                        Materials.ContentEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1], "Generate Part Set", true, "", true, false, "Parts");
                         if (Materials.ContentEnabled.Value)
                         {
 
                             // One entry is added per enabled set, even if every part in it is
                             // later switched off. The null-coalesce does not matter here, because
                             // the list holds only literals.
-                            GearPartsEnabled.Add(GearParts1[i1] ?? "");
+                            GearPartsEnabled.Add(GearMaterials[i1] ?? "");
 
                             // Each Part
-                            for (int i2 = 0; i2 < GearParts2.Count; i2++)
+                            for (int i2 = 0; i2 < GearPartNames.Count; i2++)
                             {
                                 // One switch exists per material and part, for example section
                                 // "05_Flint.Rod". It is only bound and read when the whole set's
                                 // switch above is on.
-                                Materials.FeatureEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1] + "." +
-                                    GearParts2[i2], "Generate Part", true, "", true, false, "Parts");
+                                Materials.FeatureEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1] + "." +
+                                    GearPartNames[i2], "Generate Part", true, "", true, false, "Parts");
 
                                 // This entry shares its section with "Generate Part" and is only a
                                 // different key. Its default of false sends a part to
                                 // WithoutConfigs unless the user turns it on.
-                                Materials.FeatureWithConfigsEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1] + "." +
-                                    GearParts2[i2], "Generate Configs", false, "", true, false, "Parts");
+                                Materials.FeatureWithConfigsEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1] + "." +
+                                    GearPartNames[i2], "Generate Configs", false, "", true, false, "Parts");
 
 
                                 if (Materials.FeatureEnabled.Value)
@@ -575,18 +575,18 @@ namespace ValEx
                                     // decides which one is used for this part.
                                     if (Materials.FeatureWithConfigsEnabled.Value)
                                     {
-                                        GearPart.WithConfigs(GearParts1[i1], GearParts2[i2], GearParts3[i2], ModPrefix, NumberSort, true);
+                                        GearPart.WithConfigs(GearMaterials[i1], GearPartNames[i2], GearPartCloneFrom[i2], ModPrefix, NumberSort, true);
                                     }
                                     else
                                     {
-                                        GearPart.WithoutConfigs(GearParts1[i1], GearParts2[i2], GearParts3[i2], ModPrefix, NumberSort, true);
+                                        GearPart.WithoutConfigs(GearMaterials[i1], GearPartNames[i2], GearPartCloneFrom[i2], ModPrefix, NumberSort, true);
                                     }
 
                                     // This targets the entry for the set currently being built,
                                     // which is always the last one added, because the parts of a
                                     // set are handled right after its header entry.
                                     GearPartsEnabled[GearPartsEnabled.Count - 1] = GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length, " - " + 
-                                        GearParts2[i2] + GearParts1[i1] + ModPrefix);
+                                        GearPartNames[i2] + GearMaterials[i1] + ModPrefix);
 
                                 }
                             }
@@ -598,18 +598,18 @@ namespace ValEx
 
                     //------------------------------ Parts for Shields ------------------------------
 
-                    GearParts1 = new List<string> { "Leather", "DeerHide", "TrollHide", "WolfPelt", "Linen" };
+                    GearMaterials = new List<string> { "Leather", "DeerHide", "TrollHide", "WolfPelt", "Linen" };
 
-                    GearParts2 = new List<string> { "Binding", "Grip", "Strap", "Square" };
+                    GearPartNames = new List<string> { "Binding", "Grip", "Strap", "Square" };
 
                     // Also read with i2, so it must stay the same length and order as the four
                     // shield parts above it.
-                    GearParts3 = new List<string> { "BoneFragments", "LinenThread", "DeerHide", "TrollHide"  };
+                    GearPartCloneFrom = new List<string> { "BoneFragments", "LinenThread", "DeerHide", "TrollHide"  };
 
                     // All Parts
 
 
-                    for (int i1 = 0; i1 < GearParts1.Count; i1++)
+                    for (int i1 = 0; i1 < GearMaterials.Count; i1++)
                     {
                         // Shield sets are numbered from 20, giving 20 to 24, so they sort after
                         // the nineteen armour sets (01 to 19). Every value already has two digits,
@@ -618,20 +618,20 @@ namespace ValEx
 
                         // The shield sets use the same per-set and per-part switch layout as the
                         // armour sets. Only the numbering and the lists differ.
-                        Materials.ContentEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1], "Generate Part Set", true, "", true, false, "Parts");
+                        Materials.ContentEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1], "Generate Part Set", true, "", true, false, "Parts");
                         if (Materials.ContentEnabled.Value)
                         {
 
-                            GearPartsEnabled.Add(GearParts1[i1] ?? "");
+                            GearPartsEnabled.Add(GearMaterials[i1] ?? "");
 
                             // Each Part
-                            for (int i2 = 0; i2 < GearParts2.Count; i2++)
+                            for (int i2 = 0; i2 < GearPartNames.Count; i2++)
                             {
-                                Materials.FeatureEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1] + "." +
-                                    GearParts2[i2], "Generate Part", true, "", true, false, "Parts");
+                                Materials.FeatureEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1] + "." +
+                                    GearPartNames[i2], "Generate Part", true, "", true, false, "Parts");
 
-                                Materials.FeatureWithConfigsEnabled = API.New.ConfigBind(NumberSort + "_" + GearParts1[i1] + "." +
-                                    GearParts2[i2], "Generate Configs", false, "", true, false, "Parts");
+                                Materials.FeatureWithConfigsEnabled = API.New.ConfigBind(NumberSort + "_" + GearMaterials[i1] + "." +
+                                    GearPartNames[i2], "Generate Configs", false, "", true, false, "Parts");
 
 
                                 if (Materials.FeatureEnabled.Value)
@@ -737,15 +737,15 @@ namespace ValEx
 
                                     if (Materials.FeatureWithConfigsEnabled.Value)
                                     {
-                                        GearPart.WithConfigs(GearParts1[i1], GearParts2[i2], GearParts3[i2], ModPrefix, NumberSort, true);
+                                        GearPart.WithConfigs(GearMaterials[i1], GearPartNames[i2], GearPartCloneFrom[i2], ModPrefix, NumberSort, true);
                                     }
                                     else
                                     {
-                                        GearPart.WithoutConfigs(GearParts1[i1], GearParts2[i2], GearParts3[i2], ModPrefix, NumberSort, true);
+                                        GearPart.WithoutConfigs(GearMaterials[i1], GearPartNames[i2], GearPartCloneFrom[i2], ModPrefix, NumberSort, true);
                                     }
 
                                     GearPartsEnabled[GearPartsEnabled.Count - 1] = GearPartsEnabled[GearPartsEnabled.Count - 1].Insert(GearPartsEnabled[GearPartsEnabled.Count - 1].Length, " - " +
-                                        GearParts2[i2] + GearParts1[i1] + ModPrefix);
+                                        GearPartNames[i2] + GearMaterials[i1] + ModPrefix);
 
 
 
