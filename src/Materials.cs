@@ -321,9 +321,8 @@ namespace ValEx
                         {
 
                             // One entry is added per enabled set, even if every part in it is
-                            // later switched off. The null-coalesce does not matter here, because
-                            // the list holds only literals.
-                            GearPartsEnabled.Add(GearMaterials[i1] ?? "");
+                            // later switched off.
+                            GearPartsEnabled.Add(GearMaterials[i1]);
 
                             // Each Part
                             for (int i2 = 0; i2 < GearPartNames.Count; i2++)
@@ -363,7 +362,7 @@ namespace ValEx
                                     // carry a cost.
                                     string Slot3Item = "Wood";
                                     int Slot3Amount = 0;
-                                    int Slot3AmountPerLevel = 00;
+                                    int Slot3AmountPerLevel = 0;
 
                                     string Slot4Item = "Wood";
                                     int Slot4Amount = 0;
@@ -622,7 +621,7 @@ namespace ValEx
                         if (Materials.ContentEnabled.Value)
                         {
 
-                            GearPartsEnabled.Add(GearMaterials[i1] ?? "");
+                            GearPartsEnabled.Add(GearMaterials[i1]);
 
                             // Each Part
                             for (int i2 = 0; i2 < GearPartNames.Count; i2++)
@@ -653,7 +652,7 @@ namespace ValEx
 
                                     string Slot3Item = "Wood";
                                     int Slot3Amount = 0;
-                                    int Slot3AmountPerLevel = 00;
+                                    int Slot3AmountPerLevel = 0;
 
                                     string Slot4Item = "Wood";
                                     int Slot4Amount = 0;
